@@ -37,6 +37,15 @@ public partial class audioBase : MonoBehaviour
     }
 
     /// <summary>
+    /// A source not assigned in the inspector is added to this GameObject.
+    /// </summary>
+    void addSource(ref AudioSource s, bool loop)
+    {
+        if (s == null) s = gameObject.AddComponent<AudioSource>();
+        s.loop = loop;
+    }
+
+    /// <summary>
     /// A null clip stops the source rather than leaving the old clip playing.
     /// </summary>
     void assignClip(ref AudioSource s, AudioClip c)
