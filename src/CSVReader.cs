@@ -41,7 +41,7 @@ public class CSVReader : MonoBehaviour
 
         if (programLoad == string.Empty) 
         {
-            tf = sourceFiles[0];
+            tf = sourceFiles.Count > 0 ? sourceFiles[0] : null;
         } else
         {
             tf = findFile(programLoad);

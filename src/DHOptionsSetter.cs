@@ -50,7 +50,7 @@ public class DHOptionsSetter : notifyReceiver
                 if (aud != null)   aud.musicVolume            = getVal("musicVolume") / 100.0f;
                 if (aud != null)   aud.effectVolume           = getVal("sfxVolume") / 100.0f;
 
-                aud.enforceVolumes();
+                if (aud != null)   aud.enforceVolumes();
             }
         } else if (key == "skipToNextChoice")
         {

@@ -122,6 +122,7 @@ public class MenuSystemGraphics : MenuBase {
     protected void UpdateFullScreenToggles()
     {
         _InUIUpdate = true;
+        _FullScreen = Screen.fullScreen;
         foreach (var f in FullScreenToggles)
         {
             f.isOn = Screen.fullScreen;

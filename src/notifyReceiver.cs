@@ -64,8 +64,6 @@ public class notifyReceiver : MonoBehaviour {
                 break;
 
             case (notifyType.commandStartAt) :
-                  // These cases call logistics without a null check, though onNotify goes on even
-                  // when logistics is missing.
                   logistics.notifyCommandHandling(n.filename, n.labelName, false);
                 break;
 
@@ -113,6 +111,7 @@ public class notifyReceiver : MonoBehaviour {
         if (logistics == null) 
         {
             Debug.LogWarning("No program logistics to communicate, ignoring!");
+            return;
         }
         
         notification n = findMe(key);

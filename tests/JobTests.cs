@@ -124,6 +124,10 @@ public class JobTests
         scene["UI"].SetActive(false);
         story.onNotify("show", "");
         Assert.True(scene["UI"].activeSelf);
+
+        story.logistics = null;
+        story.onNotify("chapter2", "");
+        Assert.Contains("Warning: No program logistics to communicate, ignoring!", output.ToString());
     }
 
     [Fact]
@@ -140,6 +144,11 @@ public class JobTests
         frames(4, 0.001f);
         Assert.Equal("A long text shown whole", text(0));
         Assert.Equal("X", choices()[0]);
+
+        build("notify|options|setOptions|\ntext|No sound\n");
+        get<programLogistics>("Game").soundHandler = null;
+        frames(1);
+        Assert.Equal("No sound", text(0));
     }
 
     [Fact]
@@ -203,6 +212,11 @@ public class JobTests
         Assert.False(Screen.fullScreen);
         graphics.SetQualityIndex(1);
         Assert.Equal(1, QualitySettings.GetQualityLevel());
+
+        build("");
+        frames(1);
+        get<MenuSystemGraphics>("Menu").SetResolution(0);
+        Assert.False(Screen.fullScreen);
     }
 
     [Fact]
