@@ -26,8 +26,8 @@ public class CSVReader : MonoBehaviour
     /// </summary>
     public List<List<string>> readFile(string programLoad = "")
     {
-        string ref_hilarity = string.Empty;
-        return readFile(programLoad, ref ref_hilarity);
+        string programName = string.Empty;
+        return readFile(programLoad, ref programName);
     }
 
 	/// <summary>

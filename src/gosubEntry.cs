@@ -10,11 +10,8 @@ public class gosubEntry
     public int lineNumber;
     public string programName = string.Empty;
 
-    /// <summary>
-    /// x is the line number, y the program name.
-    /// </summary>
-    public gosubEntry(int x, string y)
+    public gosubEntry(int lineNumber, string programName)
     {
-        lineNumber = x; programName = y;
+        this.lineNumber = lineNumber; this.programName = programName;
     }
 }
