@@ -31,7 +31,7 @@ public class MenuNavigation : MenuBase {
     /// </summary>
     public void InstantTransitionTo(string screenName)
     {
-        InstantTransitionTo(menuScreens.Find(X => X.name.ToLower() == screenName.ToLower()));
+        InstantTransitionTo(menuScreens.Find(screen => screen.name.ToLower() == screenName.ToLower()));
     }
 
 

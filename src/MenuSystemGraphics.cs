@@ -11,13 +11,13 @@ public class MenuSystemGraphics : MenuBase {
         /// Orders by width, then by height, so sorting yields ascending resolutions, e.g. 1280x720
         /// before 1280x1024 before 1920x1080.
         /// </summary>
-        public int CompareTo(ResolutionStorage x)
+        public int CompareTo(ResolutionStorage other)
         {
-            if (width == x.width)
+            if (width == other.width)
             {
-                return height.CompareTo(x.height);
+                return height.CompareTo(other.height);
             }
-            return width.CompareTo(x.width);
+            return width.CompareTo(other.width);
         }
 
         public override string ToString()
@@ -67,11 +67,11 @@ public class MenuSystemGraphics : MenuBase {
     /// Screen.resolutions can list one size several times, once per refresh rate; only the first
     /// entry with a given width and height is kept.
     /// </summary>
-    void addResolution(ResolutionStorage x)
+    void addResolution(ResolutionStorage resolution)
     {
-        if (allResolutions.FindIndex(X => X.width == x.width && X.height == x.height) < 0)
+        if (allResolutions.FindIndex(r => r.width == resolution.width && r.height == resolution.height) < 0)
         {
-            allResolutions.Add(x);
+            allResolutions.Add(resolution);
         }
     }
 
@@ -84,12 +84,12 @@ public class MenuSystemGraphics : MenuBase {
             addResolution(new ResolutionStorage(){width = r.width, height = r.height});
         }
 
-        allResolutions.Sort((X, Y) => X.CompareTo(Y));
+        allResolutions.Sort((a, b) => a.CompareTo(b));
     }
 
-    int getResolutionIndex(ResolutionStorage x)
+    int getResolutionIndex(ResolutionStorage resolution)
     {
-        return allResolutions.FindIndex(X => X.CompareTo(x) == 0);
+        return allResolutions.FindIndex(r => r.CompareTo(resolution) == 0);
     }
 
     /// <summary>
