@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A class that manages music playback on the AudioSource 'music'
 /// </summary>
-public partial class audioBase : MonoBehaviour 
+public class audioBase : MonoBehaviour 
 {
     //Internal Slave AudioSource (used for crossfading)
     public AudioSource music;
