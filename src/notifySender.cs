@@ -16,9 +16,9 @@ public class notifySender : MonoBehaviour {
 
     public notifyDatabaseEntry findMe(string key)
     {
-        foreach (var ga in notifiableObjects)
+        foreach (var entry in notifiableObjects)
         {
-            if (ga.key == key) return ga;
+            if (entry.key == key) return entry;
         }
         return null;
     }
